@@ -54,5 +54,18 @@ namespace BelneVel.WNS_ConsistencyScheduler.Tests
             Assert.True(action.ConsistencyWhenChangeToT2 && action.ConsistencyWhenChangeToAUT && action.ConsistencyWhenChangeToEXT
                 && action.ConsistencyAfterOnlineOptimization);
         }
+
+        [Fact]
+        public void PageShowsStringsOfTheLanguageDatabaseAndKeysItLacks()
+        {
+            var action = new ConsistencySchedulerActionLogic();
+            var data = action.ConfigurationData;
+            var config = action.GetConfigurationInterface();
+            data.ActionName = "NoSuchName";
+            Control page = config.GetNextPage(true, ref data);
+
+            Assert.Equal("On change to T1", Box(page, "checkBoxToT1").Text);
+            Assert.Equal("NoSuchName", page.Controls["textBoxActionName"].Text);
+        }
     }
 }
