@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using BelneVel.WNS_ConsistencyScheduler;
 using Microsoft.Win32;
+using PrimaryInterOp.Cross3Krc;
 using Xunit;
 
 // The controller wrapper is one per process and caches the mode: tests run one at a time.
@@ -26,15 +27,10 @@ namespace BelneVel.WNS_ConsistencyScheduler.Tests
             }
         }
 
-        internal static int RefreshCount
-        {
-            get { return PrimaryInterOp.Cross3Krc.Controller.RefreshCount; }
-        }
-
         // Sets the variable and waits until the 5 s poll has handed the change to the plug-in.
         internal static void Set(string name, string value)
         {
-            PrimaryInterOp.Cross3Krc.Controller.SetVariable(name, value);
+            Controller.SetVariable(name, value);
             Cross3KrcWrapper.OperationMode.StartSetInfo();
             Cross3KrcWrapper.EditMode.StartSetInfo();
             string report = name == "$MODE_OP" ? "ModeOp" : "EditMode";

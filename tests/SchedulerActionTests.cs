@@ -1,4 +1,5 @@
 using BelneVel.WNS_SchedulerRemoting;
+using PrimaryInterOp.Cross3Krc;
 using Xunit;
 
 namespace BelneVel.WNS_ConsistencyScheduler.Tests
@@ -13,9 +14,9 @@ namespace BelneVel.WNS_ConsistencyScheduler.Tests
         // Runs the action as the scheduler does and tells how many refreshes it asked for.
         static int Refreshes(ISchedulerActionInterface action)
         {
-            int before = Operator.RefreshCount;
+            int before = Controller.RefreshCount;
             action.ExecuteAction();
-            return Operator.RefreshCount - before;
+            return Controller.RefreshCount - before;
         }
 
         [Fact]
@@ -80,7 +81,7 @@ namespace BelneVel.WNS_ConsistencyScheduler.Tests
             var data = action.ConfigurationData;
             data.IsActionEnabled = false;
             action.ConfigurationData = data;
-            PrimaryInterOp.Cross3Krc.Controller.SetVariable("$MODE_OP", "#T1");
+            Controller.SetVariable("$MODE_OP", "#T1");
             System.Threading.Thread.Sleep(6000);
             Assert.False(Operator.Delivered("ModeOp"));
             data.IsActionEnabled = true;

@@ -49,8 +49,8 @@ namespace SchedulerHost
                     else
                         Console.WriteLine("commands: set <variable> <value> | config | quit");
                 }
-                lock (actions) { } // lets a run that has begun end
             }
+            lock (actions) { } // lets a run that has begun end
         }
 
         // Runs each enabled action at its FirstTimeToExecute, then every RepeatInterval.
