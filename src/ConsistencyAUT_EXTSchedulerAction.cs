@@ -46,7 +46,7 @@ namespace BelneVel.WNS_ConsistencyScheduler
         {
             try
             {
-                String modeVal = Cross3KrcWrapper.OperationMode.VariableValue;
+                String modeVal = Cross3KrcWrapper.ShowVar(ModeOpVar.varName);
                 //// $OP_MODE contains at least "#A U T" or "#E X"
                 if (modeVal.StartsWith("#A") || modeVal.StartsWith("#E"))
                 {

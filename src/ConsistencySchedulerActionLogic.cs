@@ -30,8 +30,8 @@ namespace BelneVel.WNS_ConsistencyScheduler
         /// </summary>
         private bool eventSubscribed;
         /// <summary>
-        /// Raised by either change handler and cleared after every ExecuteAction, so at most one
-        /// RefreshAll runs per scheduler call however many changes arrived.
+        /// Raised by either change handler and cleared by ExecuteAction before its RefreshAll, so at
+        /// most one RefreshAll runs per scheduler call however many changes arrived.
         /// </summary>
         private bool mustSyncronize;
         /// <summary>
@@ -198,11 +198,11 @@ namespace BelneVel.WNS_ConsistencyScheduler
             }
             if (mustSyncronize)
             {
+                // Cleared before the refresh, so a change flagged while it runs acts on the next
+                // call.
+                mustSyncronize = false;
                 Cross3KrcWrapper.RefreshAll();
             }
-            // Cleared even without a refresh, so a change flagged while the action ran only acts
-            // on the next call.
-            mustSyncronize = false;
         }
 
         public ISchedulerActionConfigurationInterface GetConfigurationInterface()

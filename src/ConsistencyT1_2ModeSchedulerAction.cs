@@ -46,9 +46,9 @@ namespace BelneVel.WNS_ConsistencyScheduler
         {
             try
             {
-                // Read through the cached value, which is fetched from the controller only while
-                // it is empty.
-                string modeVal = Cross3KrcWrapper.OperationMode.VariableValue;
+                // Read from the controller on each run: the cached value follows a change only
+                // while the logic action polls.
+                string modeVal = Cross3KrcWrapper.ShowVar(ModeOpVar.varName);
                 //// $OP_MODE contains at least "#T1" not "#T 1"
                 if (modeVal.StartsWith("#T"))
                 {

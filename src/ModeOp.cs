@@ -132,16 +132,16 @@ namespace BelneVel.WNS_ConsistencyScheduler
         private Cross3KrcWrapper()
         {
 
-            // If a COM service cannot be created, everything is swallowed and modeOp and editMode
-            // may stay null, so the static accessors can then return null.
+            // If a COM service cannot be created, the error is swallowed: modeOp and editMode are
+            // created first, and ShowVar and RefreshAll then fail quietly.
             try
             {
+                modeOp = new ModeOpVar();
+                editMode = new EditModeVar();
                 string ModuleName = "Consistency Scheduler Action";
                 PrimaryInterOp.Cross3Krc.IKServiceFactory serviceFactory = new PrimaryInterOp.Cross3Krc.KrcServiceFactoryClass();
                 syncVarClass = (PrimaryInterOp.Cross3Krc.ICKSyncVar)serviceFactory.GetService("WBC_KrcLib.SyncVar", ModuleName);
                 fileClass = (PrimaryInterOp.Cross3Krc.ICKSyncFile)serviceFactory.GetService("WBC_KrcLib.SyncFile", ModuleName);
-                modeOp = new ModeOpVar();
-                editMode = new EditModeVar();
             }
             catch (System.Exception)
             {

@@ -19,6 +19,12 @@ namespace BelneVel.WNS_ConsistencyScheduler.Tests
             return Controller.RefreshCount - before;
         }
 
+        // Turns the logic action off in its settings, which stops the polling of the mode changes.
+        static void StopPolling()
+        {
+            new ConsistencySchedulerActionLogic().ConfigurationData = new SchedulerActionConfigurationData { IsActionEnabled = false };
+        }
+
         [Fact]
         public void T1T2ActionRefreshesInTestModesOnly()
         {
@@ -27,6 +33,10 @@ namespace BelneVel.WNS_ConsistencyScheduler.Tests
             Assert.Equal(1, Refreshes(action));
             Operator.Set("$MODE_OP", "#AUT");
             Assert.Equal(0, Refreshes(action));
+            // With the logic action turned off nothing polls the changes; the mode is still read afresh.
+            StopPolling();
+            Controller.SetVariable("$MODE_OP", "#T2");
+            Assert.Equal(1, Refreshes(action));
         }
 
         [Fact]
@@ -37,6 +47,9 @@ namespace BelneVel.WNS_ConsistencyScheduler.Tests
             Assert.Equal(1, Refreshes(action));
             Operator.Set("$MODE_OP", "#T2");
             Assert.Equal(0, Refreshes(action));
+            StopPolling();
+            Controller.SetVariable("$MODE_OP", "#AUT");
+            Assert.Equal(1, Refreshes(action));
         }
 
         [Fact]
